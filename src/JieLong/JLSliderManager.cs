@@ -1,0 +1,76 @@
+using TeltaNix.Utils;
+using TeltaNix.PlayerData;
+using TeltaNix.BalanceGame;
+using TeltaNix.Manager;
+using TeltaNix.Audio;
+using TeltaNix.Currency;
+using TeltaNix.Bridge;
+using UnityEngine;
+
+namespace TeltaNix.JieLong {
+/// <summary>
+/// Stage list screen for the current category, opened on the page holding the last played stage or
+/// else the current progress.
+/// </summary>
+public class JLSliderManager : SliderManager {
+
+    public override void FillContent() {
+        gameObject.SetActive(true);
+        if(Singleton<JLCategoryLibrary>.instance != null) {
+            Category cat = Singleton<JLCategoryLibrary>.instance.current;
+            if(cat != null) {
+                currentCategory = cat;
+                // Without a played stage, progress is the count of finished entries, so the page
+                // with the next stage is shown.
+                int progress = cat.progress.Length;
+                if(Singleton<JLCategoryLibrary>.instance.playedStage != -1) {
+                    progress = Singleton<JLCategoryLibrary>.instance.playedStage;
+                }
+                // With 16 per page, progress 20 opens page 1 (second page); total pages round up
+                // the same way as the notebook.
+                int current = progress / cat.itemPerPage;
+                int total = cat.itemCount / cat.itemPerPage;
+                if(cat.itemCount % cat.itemPerPage != 0) {
+                    total += 1;
+                }
+
+                this.Initialize(current, total);
+            }
+        }
+    }
+
+    protected override Slide InitSlide(int index) {
+        GameObject go = GameObject.Instantiate(slidePrefab, content.transform);
+        Slide slide = go.GetComponent<Slide>();
+        if(slide == null) {
+            Debug.Log("[JLSliderManager.InitSlide] slide init error.");
+            return null;
+        }
+
+        slide.transform.localPosition = new Vector3(slideWidth * index, 0, 0);
+        if(currentCategory != null) {
+            // Without a current category the slide is placed but left empty.
+            StartCoroutine(slide.Initialize(currentCategory, typeof(JLStageButton), index));
+        }
+        return slide;
+    }
+
+    protected override void UpdateUI() {
+        base.UpdateUI();
+
+        if(progressText != null) {
+            progressText.text = string.Format("{0:D}/{1:D}", current + 1, total);
+        }
+    }
+
+    public override void OnLeaveSlider() {
+        if(Singleton<AudioPlayer>.instance != null) {
+            Singleton<AudioPlayer>.instance.PlaySFX(.7f);
+        }
+
+        if(Singleton<JieLongManager>.instance != null) {
+            Singleton<JieLongManager>.instance.LeaveList();
+        }
+    }
+}
+}
