@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TeltaNix.Audio;
 using TeltaNix.Bridge;
@@ -244,7 +243,7 @@ namespace TeltaNix.Currency {
     }
 
     public void OnWindowResponse(int windowId, ResponseCode response) {
-      if(response == ResponseCode.Positive) {
+      if(response == ResponseCode.YES) {
         ShowShop();
       }
     }

@@ -265,7 +265,7 @@ namespace TeltaNix.Currency
 
 		public void OnWindowResponse(int windowId, ResponseCode response)
 		{
-			if(response == ResponseCode.CONFIRM)
+			if(response == ResponseCode.YES)
 			{
 				// network setup
 				if(GameServicesManager.instance != null)

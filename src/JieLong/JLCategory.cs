@@ -59,7 +59,7 @@ namespace TeltaNix.JieLong
 			
 			if (PlayerPrefsManager.instance != null)
 			{
-				return PlayerPrefsManager.instance.GetInt(subPrefKey);
+				return PlayerPrefsManager.instance.GetInt(subPrefKey, 0);
 			}
 			
 			return 0;

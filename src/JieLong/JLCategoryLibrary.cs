@@ -42,6 +42,7 @@ namespace TeltaNix.JieLong
 
 			foreach (JLCategory category in categories)
 			{
+				category.Initialize();
 				int count = category.progress.Length;
 
 				for (int i = 0; i < count; i++)
@@ -148,9 +149,9 @@ namespace TeltaNix.JieLong
 
 		public void OnWindowResponse(int windowId, ResponseCode response)
 		{
-			// Only CONFIRM is acted on; the purchase is recorded and the list refreshed only if
+			// Only YES is acted on; the purchase is recorded and the list refreshed only if
 			// the currency was consumed.
-			if (response == ResponseCode.CONFIRM)
+			if (response == ResponseCode.YES)
 			{
 				if (CurrencyManager.instance != null && CurrencyManager.instance.Consume(current.purchasePrice))
 				{

@@ -1,6 +1,4 @@
 using TeltaNix.Utils;
-using TeltaNix.PlayerData;
-using TeltaNix.BalanceGame;
 using TeltaNix.Manager;
 using TeltaNix.Audio;
 using TeltaNix.Currency;

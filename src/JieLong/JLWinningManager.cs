@@ -3,7 +3,6 @@ using System.IO;
 using TeltaNix.Audio;
 using TeltaNix.Currency;
 using TeltaNix.Utils;
-using TeltaNix.PlayerData;
 using TeltaNix.Bridge;
 using TeltaNix.Manager;
 using UnityEngine;

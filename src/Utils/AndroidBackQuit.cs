@@ -7,7 +7,7 @@ namespace TeltaNix.Utils
         /// <summary>
         /// Android reports its back button as KeyCode.Escape.
         /// </summary>
-        private void OnBackPressed()
+        private void Update()
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {

@@ -1,0 +1,69 @@
+// Stand-in for the Unity engine: the UI types and UnityEvent.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        internal readonly List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in calls.ToArray())
+                call();
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Text : MonoBehaviour
+    {
+        public string text = string.Empty;
+        public Font font;
+        public int fontSize = 14;
+    }
+
+    public class Image : MonoBehaviour
+    {
+    }
+
+    public class InputField : MonoBehaviour
+    {
+        public string text = string.Empty;
+    }
+
+    public class Button : MonoBehaviour
+    {
+        public class ButtonClickedEvent : Events.UnityEvent
+        {
+        }
+
+        public bool interactable = true;
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>
+        /// The host's tap: as in Unity, nothing happens on a button that is inactive in the
+        /// hierarchy or not interactable.
+        /// </summary>
+        public bool Tap()
+        {
+            if (!interactable || !isActiveAndEnabled)
+                return false;
+            onClick.Invoke();
+            return true;
+        }
+    }
+}
