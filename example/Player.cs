@@ -15,7 +15,7 @@ namespace Example
     public class Player
     {
         public float settle = 2f;
-        readonly GameObject root;
+        public readonly GameObject root;
 
         public Player(GameObject root)
         {
@@ -128,23 +128,29 @@ namespace Example
 
         static void Write(GameObject go, StringBuilder screen)
         {
-            // Pages beside the current one lie off the screen.
-            if (!go.activeInHierarchy || Math.Abs(go.transform.position.x) >= Screen.width / 2)
+            if (!go.activeInHierarchy)
                 return;
             Button button = go.GetComponent<Button>();
             if (button != null)
             {
+                if (!OnScreen(go))
+                    return;
                 screen.Append(Render(button)).Append('\n');
                 return;
             }
+            InputField field = go.GetComponent<InputField>();
+            if (field != null)
+                screen.Append("{" + go.name + ": " + field.text + "}\n");
             Text text = go.GetComponent<Text>();
-            if (text != null && Plain(text.text).Length > 0)
+            if (text != null && Plain(text.text).Length > 0 && OnScreen(go))
                 screen.Append(Plain(text.text)).Append('\n');
             List<GameObject> children = Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject).Where(c => c.activeSelf).ToList();
             // A row of buttons, such as tiles or a page of stages, shows on one line.
             if (children.Count > 1 && children.All(c => c.GetComponent<Button>() != null))
             {
-                screen.Append(string.Join("  ", children.Select(c => Render(c.GetComponent<Button>())).Where(r => r.Length > 0))).Append('\n');
+                string row = string.Join("  ", children.Where(OnScreen).Select(c => Render(c.GetComponent<Button>())).Where(r => r.Length > 0));
+                if (row.Length > 0)
+                    screen.Append(row).Append('\n');
                 return;
             }
             foreach (GameObject child in children)
@@ -160,6 +166,14 @@ namespace Example
             if (label.Length == 0)
                 label = button.interactable ? Name(button) : string.Empty;
             return button.interactable ? "[" + label + "]" : label;
+        }
+
+        /// <summary>
+        /// Pages beside the current one lie off the screen.
+        /// </summary>
+        static bool OnScreen(GameObject go)
+        {
+            return Math.Abs(go.transform.position.x) < Screen.width / 2;
         }
 
         static string Name(Component c)

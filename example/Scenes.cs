@@ -169,15 +169,15 @@ namespace Example
         /// <summary>
         /// A main panel that leaves with an Animator, and its buttons.
         /// </summary>
-        GameObject MainPanel(string titleKey, params (string name, string key, UnityEngine.Events.UnityAction onClick)[] buttons)
+        GameObject MainPanel(string titleKey, string logoEn, string logoCn, params (string name, string key, UnityEngine.Events.UnityAction onClick)[] buttons)
         {
             GameObject main = Node("MainPanel", root.transform);
             main.AddComponent<Animator>();
             Text title = Label("Title", main.transform, string.Empty, titleKey);
             title.gameObject.AddComponent<LocalizedFont>().textType = LocalizedFont.TextType.TITLE;
             LocalizedObject logo = main.AddComponent<LocalizedObject>();
-            logo.enObject = Label("LogoEn", main.transform, "Chain the idioms").gameObject;
-            logo.cnObject = Label("LogoCn", main.transform, "成语接龙").gameObject;
+            logo.enObject = Label("LogoEn", main.transform, logoEn).gameObject;
+            logo.cnObject = Label("LogoCn", main.transform, logoCn).gameObject;
             foreach (var button in buttons)
                 Button(button.name, main.transform, button.key, button.onClick);
             return main;
@@ -299,7 +299,7 @@ namespace Example
             JieLongManager game = Add<JieLongManager>("JieLongManager", managers);
             Add<JLNoteBook>("JLNoteBook", managers).prefKey = "NOTEBOOK";
 
-            game.mainPanel = scene.MainPanel("TITLE",
+            game.mainPanel = scene.MainPanel("TITLE", "Chain the idioms", "一条龙接到底",
                 ("Start", "START", game.OnStartGame), ("NoteBook", "NOTEBOOK", game.OnOpenNoteBook),
                 ("Settings", "SETTINGS", game.OnShowSetting), ("Leaderboard", "LEADERBOARD", game.OnShowLeaderboard),
                 ("MoreGames", "MORE_GAMES", game.OnShowMoreGame), ("LikeUs", "LIKE_US", game.OnShowLikeUs),
@@ -370,7 +370,7 @@ namespace Example
             Transform managers = scene.root.transform.GetChild(1);
             FlowManager flow = Add<FlowManager>("FlowManager", managers);
 
-            flow.mainPanel = scene.MainPanel("QUIZ_TITLE",
+            flow.mainPanel = scene.MainPanel("QUIZ_TITLE", "Test what you know", "考考你",
                 ("Start", "START", flow.OnStartGame), ("Settings", "SETTINGS", flow.OnShowSetting),
                 ("SignIn", "SIGN_IN", flow.OnShowLeaderboard), ("MoreGames", "MORE_GAMES", flow.OnShowMoreGame),
                 ("LikeUs", "LIKE_US", flow.OnShowLikeUs), ("AboutUs", "ABOUT_US", flow.OnShowAboutUs));
