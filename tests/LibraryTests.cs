@@ -16,7 +16,7 @@ namespace Tests
     {
         readonly List<string> answers = new List<string>();
 
-        public void OnWWWResponse(WWWRequest request, WWW www)
+        void IWWWResponse.OnWWWResponse(WWWRequest request, WWW www)
         {
             answers.Add(request.url + " " + (www == null ? "failed" : www.text));
         }
