@@ -6,17 +6,14 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>
-    /// Records each trigger; the host may bind a trigger to an action, as an animation clip shows
-    /// or hides an object.
+    /// The host may bind a trigger to an action, as an animation clip shows or hides an object.
     /// </summary>
     public class Animator : Behaviour
     {
-        internal readonly List<string> triggers = new List<string>();
         readonly Dictionary<string, Action> bindings = new Dictionary<string, Action>();
 
         public void SetTrigger(string name)
         {
-            triggers.Add(name);
             if (bindings.TryGetValue(name, out Action action))
                 action();
         }
@@ -37,8 +34,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             Engine.Report("sound: " + (clip != null ? clip.name : "none") + " at " + volumeScale);
@@ -47,17 +42,13 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
             Engine.Report("particles: " + name);
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 

@@ -31,7 +31,6 @@ namespace UnityEngine
 
         public static void Step()
         {
-            Time.frameCount++;
             Time.time += Time.deltaTime;
             foreach (MonoBehaviour b in Live())
             {
@@ -79,7 +78,6 @@ namespace UnityEngine
             AndroidJavaObject.answers.Clear();
             Input.Reset();
             Time.time = 0;
-            Time.frameCount = 0;
             quitRequested = false;
             exceptions = 0;
         }
@@ -285,7 +283,6 @@ namespace UnityEngine
             get { return deltaTime; }
         }
         public static float time;
-        public static int frameCount;
     }
 
     public class YieldInstruction

@@ -207,11 +207,8 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         readonly Task<string> task;
 
-        public string url { get; }
-
         public WWW(string url)
         {
-            this.url = url;
             task = Fetch(url);
         }
 
