@@ -133,8 +133,11 @@ namespace Tests
             Launch(Scenes.JieLong);
             OpenStage("一？？？");
             Do("tap 意", Hint);
-            Assert.Contains("[5]\n", Screen());
-            Assert.Contains("[一]  [心]  [Slot]  [Slot]", Screen());
+            string hinted = Screen();
+            Assert.Contains("[5]\n", hinted);
+            Assert.Contains("[一]  [心]  [Slot]  [Slot]", hinted);
+            // The tile the hint replaced is back among the tiles.
+            Assert.Contains("[意]", hinted);
 
             Do(Hint);
             string screen = Screen();

@@ -466,6 +466,12 @@ namespace TeltaNix.JieLong
                     }
                 }
 
+                // A slot that already holds a tile gives it back first, as clearing it by hand does.
+                if (!wordResultControllers[index].GetWord().Equals(string.Empty))
+                {
+                    ClearResult(index);
+                }
+
                 string wordString = answerText.Substring(index, 1);
 
                 // If no active tile matches, this ends at the tile count and that value is stored

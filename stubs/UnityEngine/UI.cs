@@ -51,13 +51,20 @@ namespace UnityEngine.UI
 
         /// <summary>
         /// The host's tap: as in Unity, nothing happens on a button that is inactive in the
-        /// hierarchy or not interactable.
+        /// hierarchy or not interactable; an exception in a handler is printed and play goes on.
         /// </summary>
         public bool Tap()
         {
             if (!interactable || !isActiveAndEnabled)
                 return false;
-            onClick.Invoke();
+            try
+            {
+                onClick.Invoke();
+            }
+            catch (System.Exception e)
+            {
+                Debug.LogException(e);
+            }
             return true;
         }
     }
