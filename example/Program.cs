@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Example
 {
     /// <summary>
-    /// Starts one game (jielong or quiz) and plays it from typed commands, one a line.
+    /// Starts one game (jielong or quiz) and plays it from typed commands, one per line.
     /// </summary>
     public static class Program
     {

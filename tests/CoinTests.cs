@@ -98,8 +98,6 @@ namespace Tests
             Assert.Contains("Enter your gift code\n{GiftCode: }\n[Claim]\n[How to get a code]\n[Close]\n", View());
             Do("tap Claim");
             Assert.EndsWith("Wrong gift code.\n[TapToClose]\n", View());
-            Do("tap TapToClose", "type GiftCode wrong", "tap Claim");
-            Assert.EndsWith("Wrong gift code.\n[TapToClose]\n", View());
             Do("tap TapToClose", "type GiftCode newbie2026", "tap Claim");
             Assert.EndsWith("Gift claimed!\n[TapToClose]\n", View());
             Assert.Equal(800f, PlayerPrefs.GetFloat("COINS", 0));

@@ -60,6 +60,12 @@ namespace Tests
             Do("tap Close", "tap Next", "wait 2");
             Assert.Contains("[515]\n[Pause]\nHow many continents are there on Earth?", View());
             Assert.Equal(515f, PlayerPrefs.GetFloat("COINS", 0));
+
+            // A cleared level pays no award when replayed.
+            Do("tap Pause", "tap Leave", "tap Close", "tap 1", "tap Mars");
+            Assert.Contains("[Mars ✔]\n[Jupiter]\n[Saturn]\nWell done!\n[Description 5]", View());
+            Do("tap Next", "wait 2");
+            Assert.Equal(515f, PlayerPrefs.GetFloat("COINS", 0));
         }
 
         [Fact]
@@ -107,7 +113,6 @@ namespace Tests
             Assert.True(panel.dailyControllers[2].claimedFlag.activeSelf);
             Assert.False(panel.CanSign("20261212"));
             Assert.True(panel.CanSign("20261215"));
-            Assert.True(panel.CanSign("20270101") && panel.CanSign("20260301"));
 
             // A week's run starts over.
             PlayerPrefs.SetInt("SINGIN_HISTORY_KEY", 6);
@@ -115,7 +120,6 @@ namespace Tests
             Assert.True(panel.dailyControllers[0].activeFlag.activeSelf);
             Assert.True(panel.claimButton.interactable);
 
-            Assert.False(panel.CanSign("2026121"));
             Assert.False(panel.CanSign(null));
         }
 

@@ -4,7 +4,7 @@ using TeltaNix.Utils;
 namespace TeltaNix.DiffuseX
 {
     /// <summary>
-    /// Shows the maker's cross-promotion panels, one a PanelType; panels holds them in that order.
+    /// Shows the maker's cross-promotion panels, one per PanelType; panels holds them in that order.
     /// </summary>
     public class DiffuseManager : Singleton<DiffuseManager>
     {

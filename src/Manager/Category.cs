@@ -4,7 +4,7 @@ using TeltaNix.Utils;
 namespace TeltaNix.Manager
 {
     /// <summary>
-    /// One list of stages. progress holds one character a stage opened, saved under prefKey.
+    /// One list of stages. progress holds one character per stage cleared, saved under prefKey.
     /// </summary>
     [System.Serializable]
     public class Category
@@ -42,7 +42,7 @@ namespace TeltaNix.Manager
         }
 
         /// <summary>
-        /// Opens stage index once: replays add nothing.
+        /// Records stage index as cleared once: replays add nothing.
         /// </summary>
         public virtual void UpdateProgress(int index, int subIndex = 1)
         {

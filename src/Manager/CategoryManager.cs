@@ -5,7 +5,7 @@ using TeltaNix.Utils;
 namespace TeltaNix.Manager
 {
     /// <summary>
-    /// The category screen: one button a category, made from buttonPrefab under content.
+    /// The category screen: one button per category, made from buttonPrefab under content.
     /// </summary>
     public class CategoryManager : Page
     {

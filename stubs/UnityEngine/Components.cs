@@ -116,14 +116,13 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public CircleCollider2D collider;
     }
 
     /// <summary>
     /// Each call prints one line with its method and arguments and answers the default of its
     /// type, or what a test's own call put in answers: so "buy" answers false, unpaid.
     /// </summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public static readonly Dictionary<string, object> answers = new Dictionary<string, object>();
         readonly string className;
@@ -147,10 +146,6 @@ namespace UnityEngine
         public T GetStatic<T>(string fieldName)
         {
             return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T);
-        }
-
-        public void Dispose()
-        {
         }
     }
 

@@ -255,7 +255,7 @@ namespace UnityEngine
         {
             if (self == null || other == null)
                 return;
-            Collision2D collision = new Collision2D { gameObject = other.gameObject, collider = other };
+            Collision2D collision = new Collision2D { gameObject = other.gameObject };
             foreach (MonoBehaviour b in self.gameObject.GetComponents<MonoBehaviour>())
             {
                 if (b.enabledSent)

@@ -15,14 +15,10 @@ namespace UnityEngine
         }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return a * d; }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-        public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
     }
 
     public struct Vector3
@@ -54,20 +50,23 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A critically damped spring toward target that settles in about smoothTime.
+        /// Moves straight toward target at a steady speed that covers the distance in smoothTime,
+        /// stopping on the target; currentVelocity keeps that speed from one call to the next.
         /// </summary>
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            float omega = 2f / Math.Max(0.0001f, smoothTime);
-            float x = omega * Time.deltaTime;
-            float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            Vector3 change = current - target;
-            Vector3 temp = (currentVelocity + omega * change) * Time.deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * decay;
-            return target + (change + temp) * decay;
+            Vector3 toTarget = target - current;
+            float distance = toTarget.magnitude;
+            float speed = Math.Max(currentVelocity.magnitude, distance / Math.Max(0.0001f, smoothTime));
+            float step = speed * Time.deltaTime;
+            if (distance <= step)
+            {
+                currentVelocity = zero;
+                return target;
+            }
+            currentVelocity = toTarget * (speed / distance);
+            return current + toTarget * (step / distance);
         }
-
-        public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
     }
 
     public static class Mathf
@@ -80,11 +79,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random random = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            random = new System.Random(seed);
-        }
 
         /// <summary>
         /// The int form leaves out max; the float form includes it.
