@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Linq;
 using Example;
+using TeltaNix.JieLong;
 using UnityEngine;
 using Xunit;
 
@@ -74,6 +75,13 @@ namespace Tests
             Launch(Scenes.JieLong);
             Do("tap Start", "tap Idiom chains");
             Assert.Contains("[一心一意]  [大？？？ next]", Screen());
+
+            // With every stage cleared and the last page full, the list opens on that last page.
+            Seed("JL_CATEGORY_0", "1111");
+            Launch(Scenes.JieLong);
+            JLCategoryLibrary.instance.categories[0].itemCount = 4;
+            Do("tap Start", "tap Idiom chains");
+            Assert.Contains("\n1/1\n[Back]", Screen());
         }
 
         [Fact]
@@ -128,16 +136,20 @@ namespace Tests
         [Fact]
         public void HintFillsTheFirstWrongSlotOrOffersTheShop()
         {
-            PlayerPrefs.SetFloat("COINS", 15);
+            PlayerPrefs.SetFloat("COINS", 25);
             PlayerPrefs.Save();
             Launch(Scenes.JieLong);
             OpenStage("一？？？");
             Do("tap 意", Hint);
             string hinted = Screen();
-            Assert.Contains("[5]\n", hinted);
+            Assert.Contains("[15]\n", hinted);
             Assert.Contains("[一]  [心]  [Slot]  [Slot]", hinted);
             // The tile the hint replaced is back among the tiles.
             Assert.Contains("[意]", hinted);
+
+            // The tile the player put in a later slot is taken from there.
+            Do("tap 心", "tap Slot#4", "tap 心", Hint);
+            Assert.Contains("[5]\n[Pause]\n一？？？\n只有一个心眼，没有别的考虑。\n[一]  [心]  [Slot]  [Slot]\n", Screen());
 
             Do(Hint);
             string screen = Screen();

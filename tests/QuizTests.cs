@@ -1,6 +1,9 @@
 using System;
+using System.Reflection;
 using Example;
+using TeltaNix.Bridge;
 using TeltaNix.Currency;
+using TeltaNix.Manager;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +42,14 @@ namespace Tests
             Assert.Contains("Choose a category\n[General knowledge]\n[Back]", View());
             Do("tap General knowledge");
             Assert.Contains("Levels\n[1 done]  [2 done]  [3 next]  4 locked\n2/5\n>\n", View());
+
+            // With every level cleared and the last page full, the list opens on that last page.
+            PlayerPrefs.SetString("QUIZ_CATEGORY_0", "1111");
+            PlayerPrefs.Save();
+            Launch(Scenes.Quiz);
+            CategoryLibrary.instance.categories[0].itemCount = 4;
+            Do("tap Start", "tap General knowledge");
+            Assert.Contains("Levels\n[1 done]  [2 done]  [3 done]  [4 done]\n4/4\n[Back]", View());
         }
 
         [Fact]
@@ -49,6 +60,13 @@ namespace Tests
             Assert.Contains("Which planet is known as the Red Planet?\n[Venus]\n[Mars]\n[Jupiter]\n[Saturn]\n", View());
             Do("tap Venus");
             Assert.Contains("[Venus ✘]\n[Mars]\n[Jupiter]\n[Saturn]\nWrong answer\n[Retry]\n[Leave]\n", View());
+            // A retry video closed before its end gives no retry.
+            AndroidJavaObject.answers["showRewardedVideoAd"] = true;
+            Do("tap Retry");
+            BridgeManager.instance.OnRewardedVideoAdDismissed();
+            Do("wait 1");
+            Assert.Contains("[Venus ✘]\n[Mars]\n[Jupiter]\n[Saturn]\nWrong answer\n[Retry]\n[Leave]\n", View());
+            AndroidJavaObject.answers.Clear();
             Do("tap Retry");
             Assert.EndsWith("Red Planet?\n[Venus]\n[Mars]\n[Jupiter]\n[Saturn]\n", View());
 
@@ -66,6 +84,15 @@ namespace Tests
             Assert.Contains("[Mars ✔]\n[Jupiter]\n[Saturn]\nWell done!\n[Description 5]", View());
             Do("tap Next", "wait 2");
             Assert.Equal(515f, PlayerPrefs.GetFloat("COINS", 0));
+
+            // Without an ad bridge the next level starts with no interstitial.
+            Do("tap Pause", "tap Leave", "tap Close", "tap 1");
+            StageManager stage = Find<StageManager>("Stage");
+            typeof(StageManager).GetField("minAdsStage", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(stage, 0);
+            typeof(StageManager).GetField("adsRound", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(stage, 1);
+            UnityEngine.Object.Destroy(BridgeManager.instance.gameObject);
+            Do("tap Mars", "tap Next", "wait 2");
+            Assert.Contains("How many continents are there on Earth?", View());
         }
 
         [Fact]
@@ -86,6 +113,14 @@ namespace Tests
             screen = View();
             Assert.Contains("Daily sign-in\n1\n+10\nclaimed\n", screen);
             Assert.Contains("\nClaim\n[Close]", screen);
+
+            // With no notifier enabled a claim still closes the panel.
+            PlayerPrefs.SetString("LAST_SINGIN_DAY_KEY", "20261101");
+            PlayerPrefs.Save();
+            Launch(Scenes.Quiz);
+            UnityEngine.Object.Destroy(Find<Notifier>("SignIn"));
+            Do("tap Sign in (!)", "tap Claim", "wait 1");
+            Assert.DoesNotContain("Daily sign-in", View());
         }
 
         [Fact]

@@ -160,7 +160,10 @@ namespace TeltaNix.Currency
 				CurrencyManager.instance.Earn(dailyControllers[signinCurrent].award, true, 15);
 			}
 
-			Notifier.Notify(false);
+			if(Notifier.Notify != null)
+			{
+				Notifier.Notify(false);
+			}
 
 			StartCoroutine(ClaimCoroutine());
 		}

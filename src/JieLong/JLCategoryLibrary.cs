@@ -109,9 +109,9 @@ namespace TeltaNix.JieLong
 				Debug.LogError("Cannot find file [" + filePath + "]");
 			}
 
-			// fileData starts as an empty string, so this branch also runs when the file was
-			// missing.
-			if (fileData != null)
+			// fileData stays empty when the file was missing or the read failed, and the category
+			// is then never ready.
+			if (!string.IsNullOrEmpty(fileData))
 			{
 				jielongSet = JsonUtility.FromJson<JieLongSet>(fileData);
 

@@ -474,8 +474,7 @@ namespace TeltaNix.JieLong
 
                 string wordString = answerText.Substring(index, 1);
 
-                // If no active tile matches, this ends at the tile count and that value is stored
-                // as the slot's tile index.
+                // If no active tile matches, this ends at the tile count.
                 int optionIndex = 0;
 
                 for (; optionIndex < wordOptionControllers.Count; optionIndex++)
@@ -484,6 +483,18 @@ namespace TeltaNix.JieLong
                     {
                         wordOptionControllers[optionIndex].Disable();
                         break;
+                    }
+                }
+
+                // Then the player put the tile in a later wrong slot, and the hint takes it from
+                // there.
+                for (int i = index + 1; optionIndex == wordOptionControllers.Count && i < wordResultControllers.Count; i++)
+                {
+                    if (wordResultControllers[i].GetWord().Equals(wordString) && !answerText.Substring(i, 1).Equals(wordString))
+                    {
+                        optionIndex = wordOptionIndexInResult[i];
+                        wordOptionIndexInResult[i] = -1;
+                        wordResultControllers[i].SetWord(string.Empty);
                     }
                 }
 

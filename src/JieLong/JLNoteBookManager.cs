@@ -56,9 +56,7 @@ public class JLNoteBookManager : SliderManager {
         }
 
         slide.transform.localPosition = new Vector3(slideWidth * index, 0, 0);
-        // The page size passed here is a literal 16, not itemPerPage, so the two must agree or
-        // pages and buttons go out of step.
-        StartCoroutine(slide.Initialize(Singleton<JLNoteBook>.instance.ids.Count, 16, this.noteBookButtonPrefab, typeof(JLNoteBookButton), index));
+        StartCoroutine(slide.Initialize(Singleton<JLNoteBook>.instance.ids.Count, Singleton<JLNoteBook>.instance.itemPerPage, this.noteBookButtonPrefab, typeof(JLNoteBookButton), index));
         return slide;
     }
 

@@ -26,7 +26,7 @@ public class JLSliderManager : SliderManager {
                 }
                 // With 16 per page, progress 20 opens page 1 (second page); total pages round up
                 // the same way as the notebook.
-                int current = progress / cat.itemPerPage;
+                int current = Mathf.Min(progress, cat.itemCount - 1) / cat.itemPerPage;
                 int total = cat.itemCount / cat.itemPerPage;
                 if(cat.itemCount % cat.itemPerPage != 0) {
                     total += 1;

@@ -152,8 +152,8 @@ namespace TeltaNix.Manager
 
                     // count heading stage
                     int c = progress.Length;
-                    // which page focusing on
-                    int i = c / category.itemPerPage;
+                    // which page focusing on; with every stage cleared, the page of the last one
+                    int i = Mathf.Min(c, category.itemCount - 1) / category.itemPerPage;
                     // Ceiling division: 45 items at 20 per page gives 3 pages. With c = 25 the
                     // list opens on page 1.
                     int t = category.itemCount / category.itemPerPage;

@@ -343,6 +343,7 @@ namespace TeltaNix.Manager
                 // Range excludes its upper bound, so with adsRound 5 the chance is 1 in 5. The ad
                 // is requested only when the roll hits 0.
                 if (Random.Range(0, adsRound) == 0
+                    && BridgeManager.instance != null
                     && BridgeManager.instance.ShowInterstitialAd(null))
                 {
                     while (!BridgeManager.instance.AdsDismissed())
@@ -360,7 +361,7 @@ namespace TeltaNix.Manager
 
         protected IEnumerator DoubleRewardCoroutine()
         {
-            if (BridgeManager.instance.ShowRewardedVideoAd(null))
+            if (BridgeManager.instance != null && BridgeManager.instance.ShowRewardedVideoAd(null))
             {
                 while (!BridgeManager.instance.AdsDismissed())
                 {
@@ -392,7 +393,7 @@ namespace TeltaNix.Manager
 
         protected IEnumerator RetryStageCoroutine()
         {
-            if (BridgeManager.instance.ShowRewardedVideoAd(null))
+            if (BridgeManager.instance != null && BridgeManager.instance.ShowRewardedVideoAd(null))
             {
                 while (!BridgeManager.instance.AdsDismissed())
                 {
@@ -401,8 +402,10 @@ namespace TeltaNix.Manager
 
                 if (!BridgeManager.instance.VideoFinished())
                 {
+                    // The losing panel takes one response again.
+                    playerResponsed = false;
                     ShowLosingPanel();
-                    yield return null;
+                    yield break;
                 }
             }
 
