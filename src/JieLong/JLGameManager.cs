@@ -84,14 +84,14 @@ namespace TeltaNix.JieLong
         /// </summary>
         public override bool PrepareGame(int index)
         {
-            if (Singleton<JLCategoryLibrary>.instance.NoMore(index))
+            if (JLCategoryLibrary.instance.NoMore(index))
             {
                 return false;
             }
 
-            if (Singleton<JLCategoryLibrary>.instance.current.IsPurchaseStage(Singleton<JLCategoryLibrary>.instance.playedStage))
+            if (JLCategoryLibrary.instance.current.IsPurchaseStage(JLCategoryLibrary.instance.playedStage))
             {
-                Singleton<JLCategoryLibrary>.instance.ShowPurhasePrompt();
+                JLCategoryLibrary.instance.ShowPurhasePrompt();
                 return false;
             }
 
@@ -104,7 +104,7 @@ namespace TeltaNix.JieLong
 
             quizIndex = index;
 
-            if (Singleton<JLCategoryLibrary>.instance == null)
+            if (JLCategoryLibrary.instance == null)
             {
                 Debug.Log("[JLGameManager.StartGame] JLCategoryLibrary.instance is null.");
                 return;
@@ -230,7 +230,7 @@ namespace TeltaNix.JieLong
         /// </summary>
         private IEnumerator LoadQuiz()
         {
-            int[] ids = Singleton<JLCategoryLibrary>.instance.jielongSet.quizs[Singleton<JLCategoryLibrary>.instance.playedStage].ids;
+            int[] ids = JLCategoryLibrary.instance.jielongSet.quizs[JLCategoryLibrary.instance.playedStage].ids;
 
             answerText = string.Empty;
 
@@ -418,10 +418,10 @@ namespace TeltaNix.JieLong
 
                     // Progress and the stage award are only recorded the first time this quiz is
                     // solved.
-                    if (JLCategoryLibrary.instance != null && JLCategoryLibrary.instance.current.IsNewSubProgress(Singleton<JLCategoryLibrary>.instance.playedStage, quizIndex))
+                    if (JLCategoryLibrary.instance != null && JLCategoryLibrary.instance.current.IsNewSubProgress(JLCategoryLibrary.instance.playedStage, quizIndex))
                     {
                         gameData.stageAward = JLCategoryLibrary.instance.current.stageAward;
-                        JLCategoryLibrary.instance.current.UpdateProgress(Singleton<JLCategoryLibrary>.instance.playedStage, quizIndex);
+                        JLCategoryLibrary.instance.current.UpdateProgress(JLCategoryLibrary.instance.playedStage, quizIndex);
                     }
 
                     gameWin = true;
@@ -450,7 +450,7 @@ namespace TeltaNix.JieLong
         /// </summary>
         public void OnHintClicked()
         {
-            if (Singleton<Currency.CurrencyManager>.instance.Consume(hintWordPrice, true))
+            if (CurrencyManager.instance.Consume(hintWordPrice, true))
             {
                 // Stays 0 when every slot already matches, so the hint then rewrites the first
                 // slot.

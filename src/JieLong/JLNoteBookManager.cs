@@ -26,8 +26,8 @@ public class JLNoteBookManager : SliderManager {
         // ShowNote.
         noteObject.SetActive(false);
 
-        if(Singleton<JLNoteBook>.instance != null) {
-            int[] idArray = Singleton<JLNoteBook>.instance.ids.ToArray();
+        if(JLNoteBook.instance != null) {
+            int[] idArray = JLNoteBook.instance.ids.ToArray();
 
             // With no collected ids the slider is never initialized, so no pages are built.
             if(idArray.Length == 0) {
@@ -35,8 +35,8 @@ public class JLNoteBookManager : SliderManager {
             }
 
             // Page count rounds up: 33 ids at 16 per page gives 2 full pages plus 1 partial, so 3.
-            int total = idArray.Length / Singleton<JLNoteBook>.instance.itemPerPage;
-            if(idArray.Length % Singleton<JLNoteBook>.instance.itemPerPage != 0) {
+            int total = idArray.Length / JLNoteBook.instance.itemPerPage;
+            if(idArray.Length % JLNoteBook.instance.itemPerPage != 0) {
                 total += 1;
             }
 
@@ -45,7 +45,7 @@ public class JLNoteBookManager : SliderManager {
     }
 
     protected override Slide InitSlide(int index) {
-        if(Singleton<JLNoteBook>.instance == null) {
+        if(JLNoteBook.instance == null) {
             return null;
         }
         GameObject go = GameObject.Instantiate(slidePrefab, content.transform);
@@ -56,7 +56,7 @@ public class JLNoteBookManager : SliderManager {
         }
 
         slide.transform.localPosition = new Vector3(slideWidth * index, 0, 0);
-        StartCoroutine(slide.Initialize(Singleton<JLNoteBook>.instance.ids.Count, Singleton<JLNoteBook>.instance.itemPerPage, this.noteBookButtonPrefab, typeof(JLNoteBookButton), index));
+        StartCoroutine(slide.Initialize(JLNoteBook.instance.ids.Count, JLNoteBook.instance.itemPerPage, this.noteBookButtonPrefab, typeof(JLNoteBookButton), index));
         return slide;
     }
 
@@ -70,19 +70,19 @@ public class JLNoteBookManager : SliderManager {
     }
 
     public override void OnLeaveSlider() {
-        if(Singleton<AudioPlayer>.instance != null) {
-            Singleton<AudioPlayer>.instance.PlaySFX(.7f);
+        if(AudioPlayer.instance != null) {
+            AudioPlayer.instance.PlaySFX(.7f);
         }
 
-        if(Singleton<JieLongManager>.instance != null) {
-            Singleton<JieLongManager>.instance.LeaveNoteBook();
+        if(JieLongManager.instance != null) {
+            JieLongManager.instance.LeaveNoteBook();
         }
     }
 
     public void ShowNote(int index) {
         noteObject.SetActive(true);
         // index is a position in the collected list, not an idiom id; the id is looked up here.
-        StartCoroutine(LoadDescription(Singleton<JLNoteBook>.instance.ids[index]));
+        StartCoroutine(LoadDescription(JLNoteBook.instance.ids[index]));
     }
 
     private IEnumerator LoadDescription(int id) {
@@ -149,8 +149,8 @@ public class JLNoteBookManager : SliderManager {
     }
 
     public void OnLeaveNote() {
-        if(Singleton<AudioPlayer>.instance != null) {
-            Singleton<AudioPlayer>.instance.PlaySFX(.7f);
+        if(AudioPlayer.instance != null) {
+            AudioPlayer.instance.PlaySFX(.7f);
         }
         noteObject.SetActive(false);
     }

@@ -14,15 +14,15 @@ public class JLSliderManager : SliderManager {
 
     public override void FillContent() {
         gameObject.SetActive(true);
-        if(Singleton<JLCategoryLibrary>.instance != null) {
-            Category cat = Singleton<JLCategoryLibrary>.instance.current;
+        if(JLCategoryLibrary.instance != null) {
+            Category cat = JLCategoryLibrary.instance.current;
             if(cat != null) {
                 currentCategory = cat;
                 // Without a played stage, progress is the count of finished entries, so the page
                 // with the next stage is shown.
                 int progress = cat.progress.Length;
-                if(Singleton<JLCategoryLibrary>.instance.playedStage != -1) {
-                    progress = Singleton<JLCategoryLibrary>.instance.playedStage;
+                if(JLCategoryLibrary.instance.playedStage != -1) {
+                    progress = JLCategoryLibrary.instance.playedStage;
                 }
                 // With 16 per page, progress 20 opens page 1 (second page); total pages round up
                 // the same way as the notebook.
@@ -62,12 +62,12 @@ public class JLSliderManager : SliderManager {
     }
 
     public override void OnLeaveSlider() {
-        if(Singleton<AudioPlayer>.instance != null) {
-            Singleton<AudioPlayer>.instance.PlaySFX(.7f);
+        if(AudioPlayer.instance != null) {
+            AudioPlayer.instance.PlaySFX(.7f);
         }
 
-        if(Singleton<JieLongManager>.instance != null) {
-            Singleton<JieLongManager>.instance.LeaveList();
+        if(JieLongManager.instance != null) {
+            JieLongManager.instance.LeaveList();
         }
     }
 }

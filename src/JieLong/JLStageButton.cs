@@ -25,11 +25,11 @@ public class JLStageButton : ListButton {
 
     private IEnumerator LoadStageButton(Category category, int index, ButtonType type, bool purchase) {
         // Wait for category library ready
-        while(!Singleton<JLCategoryLibrary>.instance.isReady || Singleton<JLCategoryLibrary>.instance.jielongSet == null) {
+        while(!JLCategoryLibrary.instance.isReady || JLCategoryLibrary.instance.jielongSet == null) {
             yield return null;
         }
 
-        int quizId = Singleton<JLCategoryLibrary>.instance.jielongSet.quizs[index].ids[0];
+        int quizId = JLCategoryLibrary.instance.jielongSet.quizs[index].ids[0];
         string filePath = Path.Combine(Application.streamingAssetsPath, "chengyu" + Path.DirectorySeparatorChar + (int)(quizId / 100) + Path.DirectorySeparatorChar + $"{quizId}" + ".json");
         string fileData = string.Empty;
         if(filePath.Contains("://")) {
@@ -65,13 +65,13 @@ public class JLStageButton : ListButton {
 
         int doneProgress = ((JLCategory)category).GetSubProgress(index);
         // Shows finished idioms over the number of idioms in this stage.
-        progressText.text = doneProgress + "/" + Singleton<JLCategoryLibrary>.instance.jielongSet.quizs[index].ids.Length;
+        progressText.text = doneProgress + "/" + JLCategoryLibrary.instance.jielongSet.quizs[index].ids.Length;
 
         switch(type) {
         case ButtonType.Done:
             // A completed stage shows the done flag only when every idiom in it is finished;
             // otherwise no flag and no count.
-            if(doneProgress == Singleton<JLCategoryLibrary>.instance.jielongSet.quizs[index].ids.Length) {
+            if(doneProgress == JLCategoryLibrary.instance.jielongSet.quizs[index].ids.Length) {
                 doneFlag.SetActive(true);
                 progressText.gameObject.SetActive(false);
             } else {
@@ -111,11 +111,11 @@ public class JLStageButton : ListButton {
     }
 
     public override void OnClicked() {
-        if(Singleton<AudioPlayer>.instance != null) {
-            Singleton<AudioPlayer>.instance.PlaySFX(1.0f);
+        if(AudioPlayer.instance != null) {
+            AudioPlayer.instance.PlaySFX(1.0f);
         }
-        if(Singleton<JieLongManager>.instance != null) {
-            Singleton<JieLongManager>.instance.StartStage(index);
+        if(JieLongManager.instance != null) {
+            JieLongManager.instance.StartStage(index);
         }
     }
 }

@@ -20,12 +20,12 @@ public class JLWinningManager : WinningManager {
 
         collected = false;
 
-        if(Singleton<StageManager>.instance.gameManager.gameData.stageAward > 0) {
-            int stageAward = Singleton<StageManager>.instance.gameManager.gameData.stageAward;
+        if(StageManager.instance.gameManager.gameData.stageAward > 0) {
+            int stageAward = StageManager.instance.gameManager.gameData.stageAward;
             award.SetActive(true);
             awardAmoutText.text = "+" + stageAward;
             // The rewarded-video button appears only when an award exists and an ad is ready now.
-            rewardedVideoButton.SetActive(Singleton<BridgeManager>.instance != null && Singleton<BridgeManager>.instance.IsRewardedVideoAdReady());
+            rewardedVideoButton.SetActive(BridgeManager.instance != null && BridgeManager.instance.IsRewardedVideoAdReady());
         } else {
             award.SetActive(false);
             rewardedVideoButton.SetActive(false);
@@ -35,14 +35,14 @@ public class JLWinningManager : WinningManager {
     }
 
     private IEnumerator LoadDescription() {
-        if(Singleton<JLCategoryLibrary>.instance == null) {
+        if(JLCategoryLibrary.instance == null) {
             Debug.Log("[JLWinningManager.LoadDescription] JLCategoryLibrary.instance is null.");
             yield break;
         }
-        int stage = Singleton<StageManager>.instance.gameManager.stage;
+        int stage = StageManager.instance.gameManager.stage;
         // Looks up the idiom by the played stage in the set and the sub-stage within it; both must
         // be in range.
-        int quizId = Singleton<JLCategoryLibrary>.instance.jielongSet.quizs[Singleton<JLCategoryLibrary>.instance.playedStage].ids[stage];
+        int quizId = JLCategoryLibrary.instance.jielongSet.quizs[JLCategoryLibrary.instance.playedStage].ids[stage];
         string filePath = Path.Combine(Application.streamingAssetsPath, "chengyu" + Path.DirectorySeparatorChar + (int)(quizId / 100) + Path.DirectorySeparatorChar +  $"{quizId}" + ".json");
         if(!File.Exists(filePath)) {
             Debug.Log("[JLWinningManager.LoadDescription] Can not find ChengYu file " + filePath);
@@ -100,19 +100,19 @@ public class JLWinningManager : WinningManager {
 
             // The pay-to-view button and its price appear only once a description was loaded.
             descriptionButton.SetActive(true);
-            descriptionPriceText.text = Singleton<JLCategoryLibrary>.instance.current.descriptionPrice.ToString();
+            descriptionPriceText.text = JLCategoryLibrary.instance.current.descriptionPrice.ToString();
         }
 
         yield return null;
     }
 
     public virtual void ShowDescription() {
-        if(Singleton<CurrencyManager>.instance != null && Singleton<JLCategoryLibrary>.instance != null) {
+        if(CurrencyManager.instance != null && JLCategoryLibrary.instance != null) {
             // On failed payment a sound plays and the description stays hidden; if either manager
             // is missing, it opens for free.
-            if(!Singleton<CurrencyManager>.instance.Consume(Singleton<JLCategoryLibrary>.instance.current.descriptionPrice, true)) {
-                if(Singleton<AudioPlayer>.instance != null) {
-                    Singleton<AudioPlayer>.instance.PlaySFX(1.0f);
+            if(!CurrencyManager.instance.Consume(JLCategoryLibrary.instance.current.descriptionPrice, true)) {
+                if(AudioPlayer.instance != null) {
+                    AudioPlayer.instance.PlaySFX(1.0f);
                 }
                 return;
             }

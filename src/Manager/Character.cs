@@ -14,15 +14,15 @@ namespace TeltaNix.Manager {
             string key = string.Format("{0:G}_ACTIVE", characterPrefKey);
             // With no PlayerPrefsManager, a character counts as locked, and SetActive does
             // nothing.
-            if(TeltaNix.Utils.Singleton<PlayerPrefsManager>.instance != null)
-                return TeltaNix.Utils.Singleton<PlayerPrefsManager>.instance.GetInt(key, 0) != 0;
+            if(PlayerPrefsManager.instance != null)
+                return PlayerPrefsManager.instance.GetInt(key, 0) != 0;
             return false;
         }
 
         public void SetActive(bool active) {
             string key = string.Format("{0:G}_ACTIVE", characterPrefKey);
-            if(TeltaNix.Utils.Singleton<PlayerPrefsManager>.instance != null)
-                TeltaNix.Utils.Singleton<PlayerPrefsManager>.instance.SetInt(key, active ? 1 : 0);
+            if(PlayerPrefsManager.instance != null)
+                PlayerPrefsManager.instance.SetInt(key, active ? 1 : 0);
         }
     }
 

@@ -7,7 +7,7 @@ namespace TeltaNix.Manager {
     /// CharacterLibrary component.
     /// In charge of the characters and the current selection.
     /// </summary>
-    public class CharacterLibrary : TeltaNix.Utils.Singleton<CharacterLibrary> {
+    public class CharacterLibrary : Singleton<CharacterLibrary> {
         /// <summary>
         /// Must hold at least one entry, because Start indexes into it.
         /// </summary>
@@ -23,9 +23,9 @@ namespace TeltaNix.Manager {
         void Start () {
             this.currentIndex = 0;
 
-            if(TeltaNix.Utils.Singleton<PlayerPrefsManager>.instance != null) {
+            if(PlayerPrefsManager.instance != null) {
                 // The saved index is used as it is, so it must lie within characters.
-                this.currentIndex = TeltaNix.Utils.Singleton<PlayerPrefsManager>.instance.GetInt(characterSelected, 0);
+                this.currentIndex = PlayerPrefsManager.instance.GetInt(characterSelected, 0);
             }
 
             this.currentCharacter = this.characters[this.currentIndex];
