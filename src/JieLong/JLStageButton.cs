@@ -30,7 +30,7 @@ public class JLStageButton : ListButton {
         }
 
         int quizId = JLCategoryLibrary.instance.jielongSet.quizs[index].ids[0];
-        string filePath = Path.Combine(Application.streamingAssetsPath, "chengyu" + Path.DirectorySeparatorChar + (int)(quizId / 100) + Path.DirectorySeparatorChar + $"{quizId}" + ".json");
+        string filePath = Path.Combine(Application.streamingAssetsPath, "chengyu" + Path.DirectorySeparatorChar + quizId / 100 + Path.DirectorySeparatorChar + quizId + ".json");
         string fileData = string.Empty;
         if(filePath.Contains("://")) {
             WWW www = new WWW(filePath);

@@ -43,7 +43,7 @@ public class JLWinningManager : WinningManager {
         // Looks up the idiom by the played stage in the set and the sub-stage within it; both must
         // be in range.
         int quizId = JLCategoryLibrary.instance.jielongSet.quizs[JLCategoryLibrary.instance.playedStage].ids[stage];
-        string filePath = Path.Combine(Application.streamingAssetsPath, "chengyu" + Path.DirectorySeparatorChar + (int)(quizId / 100) + Path.DirectorySeparatorChar +  $"{quizId}" + ".json");
+        string filePath = Path.Combine(Application.streamingAssetsPath, "chengyu" + Path.DirectorySeparatorChar + quizId / 100 + Path.DirectorySeparatorChar + quizId + ".json");
         if(!File.Exists(filePath)) {
             Debug.Log("[JLWinningManager.LoadDescription] Can not find ChengYu file " + filePath);
             // Falls through after one frame; the branches below log the error and nothing is
