@@ -130,7 +130,7 @@ namespace TeltaNix.JieLong
 
             if (!File.Exists(filePath))
             {
-                Debug.Log("[JLStageButton.Initialize] Can not find ChengYu file " + filePath);
+                Debug.Log("[JLGameManager.LoadCurrentChengYu] Can not find ChengYu file " + filePath);
                 // This yield does not stop the coroutine; execution still falls through to the
                 // read attempts below.
                 yield return null;
@@ -192,7 +192,7 @@ namespace TeltaNix.JieLong
 
                 if (!File.Exists(filePath))
                 {
-                    Debug.Log("[JLStageButton.Initialize] Can not find ChengYu file " + filePath);
+                    Debug.Log("[JLGameManager.LoadHistory] Can not find ChengYu file " + filePath);
                     yield return null;
                 }
 

@@ -43,7 +43,7 @@ namespace TeltaNix.JieLong
 
             if (!File.Exists(filePath))
             {
-                Debug.Log("[JLStageButton.Initialize] Can not find ChengYu file " + filePath);
+                Debug.Log("[JLNoteBookButton.LoadChengYu] Can not find ChengYu file " + filePath);
                 yield return null;
             }
 

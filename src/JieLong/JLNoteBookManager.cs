@@ -89,7 +89,7 @@ public class JLNoteBookManager : SliderManager {
         // Idiom files are bucketed by id / 100: id 1234 is read from chengyu/12/1234.json.
         string filePath = Path.Combine(Application.streamingAssetsPath, "chengyu" + Path.DirectorySeparatorChar + id / 100 + Path.DirectorySeparatorChar + id + ".json");
         if(!File.Exists(filePath)) {
-            Debug.Log("[JLWinningManager.LoadDescription] Can not find ChengYu file " + filePath);
+            Debug.Log("[JLNoteBookManager.LoadDescription] Can not find ChengYu file " + filePath);
             // This yield only pauses one frame; execution continues to the branches below, which
             // log again and leave fileData empty.
             yield return null;

@@ -351,7 +351,7 @@ namespace TeltaNix.Manager
             Slide slide = Instantiate(slidePrefab, content.transform).GetComponent<Slide>();
             if (slide == null)
             {
-                Debug.Log("[Slider.Initialize] slide init error.");
+                Debug.Log("[SliderManager.InitSlide] slide init error.");
                 return null;
             }
 
