@@ -66,7 +66,7 @@ namespace TeltaNix.Currency {
             floatingTime = Mathf.Clamp01(floatingTime - Time.deltaTime * floatingSpeed);
             float floatingFraction = floatingCurve.Evaluate(1f - floatingTime);
             Vector2 offset = distance * floatingFraction;
-            transform.position = floatingStartPoint + new Vector2(offset.x, offset.y);
+            transform.position = floatingStartPoint + offset;
             // Scale follows the overall timer rather than the flight, so the coin keeps shrinking
             // until the cap.
             float scale = 1f - floatingCurve.Evaluate(Mathf.Clamp01(timer));
